@@ -18,12 +18,12 @@ public class Object : MonoBehaviour
 
     public void Use(Player player)
     {
-        // The object counts as used from the first call, whether or not the player holds the tool.
+        // Only a use with the tool counts, so a try without it leaves the object usable.
         if (!used)
         {
-            used = true;
             if (player.items[toolId] > 0)
             {
+                used = true;
                 player.paused = true;
                 StartCoroutine(FadeIn(player));
                 objectAnimation.SetTrigger("use");
