@@ -1,6 +1,5 @@
-// A plain stand-in for the Unity engine, a host that can't be had here: only the members the game
-// calls, plus the engine's part that the example drives (frames, scene loading, input). Every
-// effect on the world prints one line that names its object.
+// A plain stand-in for the Unity engine, a host that can't be had here: the members the game calls,
+// and the engine's part (frames, scenes, input). Each effect on the world prints one line.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -97,8 +97,8 @@ public class JobTests
     [Fact]
     public void GasKillsOnceItsTimeRunsOut()
     {
-        Assert.DoesNotContain("Scene: loads 6", Play(1, "enter GasTrap", "wait 20.9"));
-        Assert.Equal(1, Count(Run("wait 2"), "Scene: loads 6"));
+        Assert.DoesNotContain("Fader", Play(1, "enter GasTrap", "wait 19.9"));
+        Assert.Equal("Fader: animator trigger FadeOut\nScene: loads 6\n", Run("wait 2"));
     }
 
     [Fact]
