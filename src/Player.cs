@@ -42,10 +42,9 @@ public class Player : MonoBehaviour
         string label = "";
         if (Physics.Raycast(transform.position, transform.forward, out hit, reach))
         {
-            label = hit.collider.name;
             // Items take their Portuguese name on waking; Objects keep theirs and show ptName here.
-            if (PlayerPrefs.GetInt("PT", 0) == 1 && hit.collider.GetComponent<Object>() != null)
-                label = hit.collider.GetComponent<Object>().ptName;
+            Object aimed = hit.collider.GetComponent<Object>();
+            label = PlayerPrefs.GetInt("PT", 0) == 1 && aimed != null ? aimed.ptName : hit.collider.name;
         }
         aimText.text = label;
 
