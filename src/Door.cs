@@ -96,7 +96,7 @@ public class Door : MonoBehaviour
         audio.PlayOneShot(sounds[3]);
         open = true;
         anim.SetBool("open", open);
-        audio.PlayOneShot(sounds[1]);
+        audio.PlayOneShot(sounds[0]);
 
         // A gas door stops the leak when it is unlocked, which needs a Gas object in the scene.
         if (gasDoor)

@@ -154,6 +154,7 @@ public class Lockpicking : MonoBehaviour
         // StartNew.
         progress = 0;
         started = false;
+        canPress = false;
         anim.SetTrigger("reset");
         directionText.text = "Missed!";
         if (PlayerPrefs.GetInt("PT", 0) == 1)
